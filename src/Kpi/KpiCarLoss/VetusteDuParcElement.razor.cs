@@ -1,0 +1,77 @@
+using ApexCharts;
+using Microsoft.AspNetCore.Components;
+using com.evrivo.lib.proxy;
+using Dravotra.Reports.Commons.Models.Filters.KpiCarLoss;
+using Dravotra.Reports.Commons.Models.KpiDatas.KpiCarLoss;
+using Dravotra.Reports.Lib.Helpers;
+using Dravotra.Reports.Lib.WebServices;
+using Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details;
+
+namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
+{
+    public partial class VetusteDuParcElement : ComponentBase, IKpiCarLossElement<VetusteDuParcData>
+    {
+        [Inject]
+        private KpiDataWebService<VetusteDuParcData, IKpiCarLossFilter> kpiDataWebService { get; set; }
+
+        private ApexChartOptions<VetusteDuParcDataItem> options = new()
+        {
+            Legend = new()
+            {
+                Show = false
+            },
+            Chart = new()
+            {
+                Width = "100%",
+                Height = "100%",
+                Sparkline = new()
+                {
+                    Enabled = true
+                }
+            }
+        };
+
+        [Parameter]
+        public bool ShowLegend { get; set; }
+
+        [Parameter]
+        public string? Title { get; set; }
+
+        [Parameter]
+        public IKpiCarLossFilter Filter { get; set; }
+
+        public VetusteDuParcData KpiData { get; internal set; }
+
+        private VetusteDuParcElementDetail _details;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            // Only filters implementing IOnChangeProxy refresh on change; others load once.
+            if (Filter is IOnChangeProxy proxy)
+            {
+                proxy.AddOnchangeEvent(() =>
+                {
+                    // Not awaited: a filter change starts a refresh without waiting, and
+                    // overlapping refreshes keep the last result to arrive.
+                    Update();
+                });
+            }
+            options.ShowDetails(ShowLegend);
+
+            await Update();
+        }
+
+        public virtual async Task Update()
+        {
+            // Null makes the markup show the spinner during the request.
+            KpiData = null;
+            StateHasChanged();
+            // Yielding lets the spinner render before the web service call starts.
+            await Task.Delay(1);
+            KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            StateHasChanged();
+            await Task.Delay(1);
+        }
+    }
+}
