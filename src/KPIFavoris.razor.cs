@@ -1,8 +1,5 @@
-using Com.Evrivo.Lib.Blazor.Loader;
 
-using Dravotra.Reports.Commons.Models.Systems;
 using Dravotra.Reports.Commons.Models.ViewModels;
-using Dravotra.Reports.Lib.Enums;
 using Dravotra.Reports.Lib.Extensions;
 using Dravotra.Reports.Lib.Helpers;
 using Dravotra.Reports.Lib.Kpi;

@@ -8,9 +8,6 @@ using Microsoft.AspNetCore.Components.WebAssembly.Http;
 using Microsoft.JSInterop;
 
 using BlazorModals;
-using Com.Evrivo.Lib.Blazor.Modals;
-using Com.Evrivo.Lib.Blazor.Modals.Dialog;
-using Com.Evrivo.Lib.Blazor.Loader;
 
 using Dravotra.Reports.Lib.Helpers;
 using Dravotra.Reports.Lib.Kpi;

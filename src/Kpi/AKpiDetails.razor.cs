@@ -2,7 +2,6 @@ using Dravotra.Reports.Commons.Models.KpiDatas;
 
 using ApexCharts;
 
-using Com.Evrivo.Lib.Blazor.Modals.Dialog;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;

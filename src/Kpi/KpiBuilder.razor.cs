@@ -1,5 +1,4 @@
 using Dravotra.Reports.Commons.Models;
-using Dravotra.Reports.Commons.Models.Entities.Configs;
 using Dravotra.Reports.Commons.Models.Filters;
 using Dravotra.Reports.Lib.Helpers;
 using Dravotra.Reports.Lib.Kpi.KpiCarLoss;

@@ -7,8 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebAssembly.Http;
 
 using Com.Evrivo.Lib.WebUtils;
-using Com.Evrivo.Lib.WebUtils.Attributes;
-using Com.Evrivo.Lib.WebUtils.Handlers.JsonMediaTypes;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Dravotra.Reports.Lib.WebServices;

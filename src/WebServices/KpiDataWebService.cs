@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 
 using Com.Evrivo.Lib.WebUtils;
-using Com.Evrivo.Lib.WebUtils.Handlers.JsonMediaTypes;
 
 using Eltavo.Miscellaneous.Attributes;
 using Microsoft.Extensions.DependencyInjection;

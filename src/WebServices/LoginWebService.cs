@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 
 using Com.Evrivo.Lib.WebUtils;
-using Com.Evrivo.Lib.WebUtils.Handlers.JsonMediaTypes;
 
 using Dravotra.Reports.Commons.Models;
 using Dravotra.Reports.Commons.Models.Configs;

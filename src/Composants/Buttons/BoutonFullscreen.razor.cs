@@ -1,6 +1,5 @@
 using Dravotra.Reports.Lib.WebServices;
 
-using Com.Evrivo.Lib.Blazor.Loader;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -3,7 +3,7 @@ using ApexCharts;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
-using com.specidev.lib.proxy;
+using com.evrivo.lib.proxy;
 
 using Dravotra.Reports.Commons.Models.Filters.KpiAchatEvaluation;
 using Dravotra.Reports.Commons.Models.KpiDatas;

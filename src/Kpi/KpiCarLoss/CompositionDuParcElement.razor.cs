@@ -1,6 +1,5 @@
 using Dravotra.Reports.Commons.Models.Filters.KpiCarLoss;
 using Dravotra.Reports.Commons.Models.KpiDatas.KpiCarLoss;
-using Dravotra.Reports.Lib.Composants.Spinners;
 using Dravotra.Reports.Lib.Helpers;
 using Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details;
 using Dravotra.Reports.Lib.WebServices;

@@ -1,4 +1,3 @@
-using Com.Evrivo.Lib.BlazorComponents;
 using Microsoft.AspNetCore.Components;
 using System;
 using System.Threading.Tasks;

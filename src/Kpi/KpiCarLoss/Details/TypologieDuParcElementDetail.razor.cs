@@ -92,7 +92,7 @@ public class TypologieDuParcElementDetail : AKpiDetails<TypologieDuParcDataItem,
         builder.CloseComponent();
 
         builder.OpenComponent<RadzenDataGridColumn<TypologieDuParcDetailDataItem>>(38);
-        builder.AddAttribute(39, "Property", "SnefLoueur");
+        builder.AddAttribute(39, "Property", "CalrivikLoueur");
         builder.AddAttribute(40, "Title", "Propriétaire");
         builder.CloseComponent();
     }

@@ -87,7 +87,7 @@ public class VetusteDuParcElementDetail : AKpiDetails<VetusteDuParcDataItem, Vet
         builder.CloseComponent();
 
         builder.OpenComponent<RadzenDataGridColumn<VetusteDuParcDetailDataItem>>(38);
-        builder.AddAttribute(39, "Property", "SnefLoueur");
+        builder.AddAttribute(39, "Property", "CalrivikLoueur");
         builder.AddAttribute(40, "Title", "Propriétaire");
         builder.CloseComponent();
     }
