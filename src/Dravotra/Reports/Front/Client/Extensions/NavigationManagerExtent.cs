@@ -60,9 +60,9 @@ public static class NavigationManagerExtent
             regexedParameter += "[" + c.ToString().ToUpper() + c.ToString().ToLower() + "]";
         }
         
-        // The pattern also removes the leading ? or &, so "page?a=1&b=2" with parameter "a"
-        // becomes "page&b=2"; the separator is then appended before the new pair.
-        result = Regex.Replace(result, "[?&]+" + regexedParameter + "=[^&]*", "");
+        // The pattern keeps the ? or & before the pair and drops the & after it, so "page?a=1&b=2"
+        // with parameter "a" becomes "page?b=2"; a separator is then appended before the new pair.
+        result = Regex.Replace(result, "(?<=[?&])" + regexedParameter + "=[^&]*&?", "");
         if (!result.EndsWith('?') && !result.EndsWith('&'))
         {
             if (result.Contains('?'))
@@ -88,7 +88,7 @@ public static class NavigationManagerExtent
         }
 
         string result = uri;
-        result = Regex.Replace(result, "[?&]+[cC][Aa][Ll][Ll][Bb][Aa][Cc][Kk][Uu][Rr][Ii]=[^&]*", "");
+        result = Regex.Replace(result, "(?<=[?&])[cC][Aa][Ll][Ll][Bb][Aa][Cc][Kk][Uu][Rr][Ii]=[^&]*&?", "");
         if (!result.EndsWith('?') && !result.EndsWith('&'))
         {
             if (result.Contains('?'))
