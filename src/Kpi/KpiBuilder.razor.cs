@@ -86,10 +86,11 @@ public partial class KpiBuilder : ComponentBase
             UserRight = await _loginWebService.GetConnexionStatus();
         }
         // Any filter edit means the view no longer matches the saved favourite, so the favourite
-        // state is cleared.
+        // state is cleared, and shown, whoever made the edit.
         onchangeFilter?.AddOnchangeEvent(() =>
         {
             this.IsFavori = false;
+            InvokeAsync(StateHasChanged);
         });
     }
 

@@ -28,10 +28,9 @@ public class FavoriWebService : AbstractWebService
             HttpMethod.Post,
             null
         );
+        sender.RequestConfigurator += ConfigureRequestMessage;
         try
         {
-            // This request gets no RequestConfigurator, unlike the other calls, so no CORS or
-            // credential settings are applied to it.
             return await sender.SendRequestWithJsonBody(formData);
         }
         catch (WebServiceRequestSenderHttpException e)
