@@ -39,7 +39,20 @@ public class FavoriteTests : ReportsContext
         return cut;
     }
 
-    private async Task<List<FavoriViewModel>> Held() => await _favoris.GetFavoris();
+    /// <summary>
+    /// The favourites the stand-in holds once their number is the one expected, the tiles' calls
+    /// being asynchronous.
+    /// </summary>
+    private async Task<List<FavoriViewModel>> Held(int expected)
+    {
+        var held = await _favoris.GetFavoris();
+        for (int i = 0; i < 50 && held.Count != expected; i++)
+        {
+            await Task.Delay(100);
+            held = await _favoris.GetFavoris();
+        }
+        return held;
+    }
 
     [Fact]
     public async Task StarSavesTheTileWithItsFilterAndRemovesIt()
@@ -52,7 +65,7 @@ public class FavoriteTests : ReportsContext
         cut.Find(".modal-valider").Click();
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")));
-        var favori = Assert.Single(await Held());
+        var favori = Assert.Single(await Held(1));
         Assert.Equal("Mes véhicules", favori.Name);
         Assert.Equal(EDravotraTool.KpiCarLoss, favori.DravotraTool);
         Assert.Equal(typeof(VetusteDuParcElement).FullName, favori.KpiElementFullName);
@@ -62,7 +75,7 @@ public class FavoriteTests : ReportsContext
         cut.Find(Star).Click();
 
         cut.WaitForAssertion(() => Assert.NotNull(cut.Find($"{Star} .fa-star-o")));
-        Assert.Empty(await Held());
+        Assert.Empty(await Held(0));
     }
 
     [Fact]
@@ -75,7 +88,7 @@ public class FavoriteTests : ReportsContext
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal")));
         Assert.NotNull(cut.Find($"{Star} .fa-star-o"));
-        Assert.Empty(await Held());
+        Assert.Empty(await Held(0));
     }
 
     [Fact]
@@ -136,10 +149,10 @@ public class FavoriteTests : ReportsContext
         notes.WaitForAssertion(() => Assert.Equal(["Notes"], Texts(notes, ".kpi-title")));
         Assert.True(hasFavorites);
 
-        notes.Find($"{Star} .fa-star").Click();
+        notes.WaitForElement($"{Star} .fa-star").Click();
 
         notes.WaitForAssertion(() => Assert.Empty(notes.FindAll(".container-favoris-item")));
         Assert.False(hasFavorites);
-        Assert.Equal(["Flotte"], (await Held()).Select(f => f.Name));
+        Assert.Equal(["Flotte"], (await Held(1)).Select(f => f.Name));
     }
 }
