@@ -37,7 +37,7 @@ public class Zoom { public bool? Enabled { get; set; } }
 public class Selection { public bool? Enabled { get; set; } public SelectionFill? Fill { get; set; } }
 public class SelectionFill { public double? Opacity { get; set; } }
 public class Legend { public bool? Show { get; set; } }
-public class Subtitle { public string? Text { get; set; } }
+public class Subtitle { }
 public class Stroke { public Curve? Curve { get; set; } public double? Width { get; set; } }
 public class Grid { public Padding? Padding { get; set; } }
 public class Padding { public double? Left { get; set; } public double? Right { get; set; } }
