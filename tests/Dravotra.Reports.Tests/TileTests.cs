@@ -14,7 +14,7 @@ public class TileTests : ReportsContext
     [InlineData(typeof(ConsoMoyElement), $"{Jan}: 6.0|{Feb}: 6|{Jan}: 6.5|{Feb}: 6.2|{Jan}: 7.0|{Feb}: 6.8")]
     [InlineData(typeof(KmParcouruElement), $"{Jan}: 1200|{Feb}: 1400|{Jan}: 3600|{Feb}: 4200|{Jan}: 3000|{Feb}: 3900")]
     [InlineData(typeof(CoutIncidentElement), "Responsable: 1500.5|Non resposable: 800")]
-    [InlineData(typeof(ContraventionElement), "Vitesse: 2|Stationnement: 0|Vitesse: 1|Stationnement: 2")]
+    [InlineData(typeof(ContraventionElement), "Vitesse: 4|Stationnement: 0|Vitesse: 2|Stationnement: 2")]
     [InlineData(typeof(TypologieDuParcElement), "Diesel: 2|Electrique: 1")]
     [InlineData(typeof(CompositionDuParcElement), "Loueur Ouest: 2|Calrivik: 1")]
     [InlineData(typeof(VetusteDuParcElement), "2 à 5 ans: 2|Moins de 2 ans: 1")]

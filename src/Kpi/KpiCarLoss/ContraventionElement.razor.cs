@@ -115,10 +115,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             builder.AddComponentParameter(sequence + 1, "Items", KpiData.Items);
             builder.AddComponentParameter(sequence + 2, "Name", name);
             builder.AddComponentParameter(sequence + 3, "SeriesType", SeriesType.Bar);
-            // Items are grouped by category, and YAggregate averages within each group. For
-            // example, two items with 2 and 4 points in one category show a bar of 3.
+            // Items are grouped by category, and YAggregate sums within each group. For
+            // example, two items with 2 and 4 points in one category show a bar of 6.
             builder.AddComponentParameter(sequence + 4, "XValue", new Func<ContraventionDataItem, object>(e => e.CategorieContravention));
-            builder.AddComponentParameter(sequence + 5, "YAggregate", new Func<IEnumerable<ContraventionDataItem>, decimal?>(e => e.Average(value)));
+            builder.AddComponentParameter(sequence + 5, "YAggregate", new Func<IEnumerable<ContraventionDataItem>, decimal?>(e => e.Sum(value)));
             builder.CloseComponent();
         }
 
