@@ -15,7 +15,7 @@ using Newtonsoft.Json;
 
 namespace Dravotra.Reports.Lib.Kpi;
 
-public partial class KpiBuilder : ComponentBase
+public partial class KpiBuilder : ComponentBase, IDisposable
 {
     #region Properties
 
@@ -87,12 +87,16 @@ public partial class KpiBuilder : ComponentBase
         }
         // Any filter edit means the view no longer matches the saved favourite, so the favourite
         // state is cleared, and shown, whoever made the edit.
-        onchangeFilter?.AddOnchangeEvent(() =>
+        onchangeFilter?.AddOnchangeEvent(_onchange = () =>
         {
             this.IsFavori = false;
             InvokeAsync(StateHasChanged);
         });
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     /// <summary>
     /// Only the builder for the current DravotraTool is rendered, so the other reference stays null.

@@ -1,7 +1,10 @@
+using System.Reflection;
 using Bunit;
+using com.evrivo.lib.proxy;
 using Dravotra.Reports.Lib.Helpers;
 using Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation;
 using Dravotra.Reports.Lib.Kpi.KpiCarLoss;
+using Microsoft.AspNetCore.Components;
 
 namespace Dravotra.Reports.Tests;
 
@@ -76,4 +79,43 @@ public class TileTests : ReportsContext
         Assert.Equal(["Diesel: 2", "Electrique: 1"], Texts(cut, ".modal-fullscreen .apex-point"));
         Assert.Equal("Motorisation: Diesel", cut.Find(".modal-fullscreen .cadreGraphDetailFiltres").TextContent);
     }
+
+    [Fact]
+    public async Task RemovedTilesAndTablesStopListeningToTheSharedFilters()
+    {
+        Type[] tiles =
+        [
+            typeof(RejetCo2Element), typeof(ConsoMoyElement), typeof(KmParcouruElement), typeof(CoutIncidentElement),
+            typeof(ContraventionElement), typeof(TypologieDuParcElement), typeof(CompositionDuParcElement), typeof(VetusteDuParcElement),
+            typeof(NoteGlobaleElement), typeof(NoteSecuriteElement), typeof(NoteEnvironnementElement),
+            typeof(NoteQualiteOperationsElement), typeof(NotePratiquesCommercialesElement),
+        ];
+        foreach (var cut in tiles.Select(element => RenderTile(element)).ToList())
+        {
+            // The star shows once KpiBuilder has its rights, and so has subscribed.
+            cut.WaitForAssertion(() => { cut.Find(".apex-point"); cut.Find("div[title='Mettre en favori']"); });
+        }
+        IRenderedComponent<IComponent>[] tables =
+        [
+            Render<TableauVehiculeElement>(p => p.Add(t => t.Filter, CarLossFilter)),
+            Render<TableauChauffeurElement>(p => p.Add(t => t.Filter, CarLossFilter)),
+            Render<TableauChauffeurConsoElement>(p => p.Add(t => t.Filter, CarLossFilter)),
+            Render<EvaluationTableau>(p => p.Add(t => t.Filter, AchatEvaluationFilter)),
+        ];
+        foreach (var table in tables)
+        {
+            table.WaitForAssertion(() => Assert.NotEmpty(table.FindAll("tr.rz-data-row")));
+        }
+
+        await DisposeComponentsAsync();
+
+        Assert.Null(Listeners(CarLossFilter));
+        Assert.Null(Listeners(AchatEvaluationFilter));
+    }
+
+    /// <summary>
+    /// What the change proxy calls on each edit of the filter.
+    /// </summary>
+    private static Delegate? Listeners<T>(T filter) where T : class =>
+        (Delegate?)typeof(OnChangeProxy<T>).GetField("_onchange", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(filter);
 }

@@ -16,7 +16,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation;
 /// Supplier evaluation grid. It loads once at init and again on every change notification from the
 /// filter.
 /// </summary>
-public class EvaluationTableau : ComponentBase, IKpiAchatEvaluationElement<TableauEvaluationData>
+public class EvaluationTableau : ComponentBase, IKpiAchatEvaluationElement<TableauEvaluationData>, IDisposable
 {
     [Parameter]
     public string Title { get; set; }
@@ -66,6 +66,8 @@ public class EvaluationTableau : ComponentBase, IKpiAchatEvaluationElement<Table
 
         await Update();
     }
+
+    public void Dispose() => onchangeFilter?.RemoveOnchangeEvent(_onchange);
 
     /// <summary>
     /// If GetKpiData throws, _loading stays true and KpiData keeps its previous value.

@@ -17,7 +17,7 @@ using static Dravotra.Reports.Lib.Helpers.ApexChartOptionShowDetailsExtension;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 {
-    public partial class NoteEnvironnementElement : ComponentBase, IKpiAchatEvaluationElement<NoteEnvironnementData>
+    public partial class NoteEnvironnementElement : ComponentBase, IKpiAchatEvaluationElement<NoteEnvironnementData>, IDisposable
     {
         #region Properties
 
@@ -65,10 +65,14 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
-            (Filter as IOnChangeProxy)?.AddOnchangeEvent(() => { Update(); });
+            (Filter as IOnChangeProxy)?.AddOnchangeEvent(_onchange = () => { Update(); });
             options.ShowDetails(ShowLegend);
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         /// <inheritdoc />
         public virtual async Task Update()

@@ -20,7 +20,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation;
 /// Widget for the overall result: a radial chart, the average score and, when ShowLegend is set, a
 /// paged table, all drawn from one KpiData loaded for Filter.
 /// </summary>
-public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<NoteGlobaleData>
+public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<NoteGlobaleData>, IDisposable
 {
     [Parameter]
     public bool ShowLegend { get; set; }
@@ -42,13 +42,17 @@ public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<Note
         // filter is loaded once, at initialisation.
         if (Filter is IOnChangeProxy proxy)
         {
-            proxy.AddOnchangeEvent(() => Update());
+            proxy.AddOnchangeEvent(_onchange = () => Update());
         }
 
         // Runs before the first Update, so the first chart already reflects ShowLegend.
         options.ShowDetails(ShowLegend);
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     [Inject]
     private KpiDataWebService<NoteGlobaleData, IKpiAchatEvaluationFilter> kpiDataWebService { get; set; }

@@ -21,7 +21,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation;
 /// radial chart, the average score and, when ShowLegend is set, a paged table from one KpiData
 /// loaded for Filter.
 /// </summary>
-public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluationElement<NotePratiquesCommercialesData>
+public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluationElement<NotePratiquesCommercialesData>, IDisposable
 {
     [Parameter]
     public bool ShowLegend { get; set; }
@@ -43,13 +43,17 @@ public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluati
         // loaded once, at initialisation.
         if (Filter is IOnChangeProxy proxy)
         {
-            proxy.AddOnchangeEvent(() => Update());
+            proxy.AddOnchangeEvent(_onchange = () => Update());
         }
 
         // Runs before the first Update so the first chart already uses it.
         options.ShowDetails(ShowLegend);
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     [Inject]
     private KpiDataWebService<NotePratiquesCommercialesData, IKpiAchatEvaluationFilter> kpiDataWebService { get; set; }

@@ -16,7 +16,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
     /// Radial-bar widget for one score breakdown. It shows a spinner while KpiData is null, then
     /// the chart and the average, and, when ShowLegend is set, a paged table.
     /// </summary>
-    public class NoteQualiteOperationsElement:ComponentBase, IKpiAchatEvaluationElement<NoteQualiteOperationsData>
+    public class NoteQualiteOperationsElement:ComponentBase, IKpiAchatEvaluationElement<NoteQualiteOperationsData>, IDisposable
     {
         /// <summary>
         /// Each instance has its own options, because ShowDetails and Update mutate them.
@@ -143,7 +143,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
             // loaded once, here.
             if (Filter is com.evrivo.lib.proxy.IOnChangeProxy onChangeProxy)
             {
-                onChangeProxy.AddOnchangeEvent(() =>
+                onChangeProxy.AddOnchangeEvent(_onchange = () =>
                 {
                     Update();
                 });
@@ -154,6 +154,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as com.evrivo.lib.proxy.IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {

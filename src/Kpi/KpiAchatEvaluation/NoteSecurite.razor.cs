@@ -18,7 +18,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
     /// Radial-bar widget for one score breakdown. It shows a spinner while KpiData is null, then
     /// the chart and the average, and, when ShowLegend is set, a paged table.
     /// </summary>
-    public class NoteSecuriteElement:ComponentBase, IKpiAchatEvaluationElement<NoteSecuriteData>
+    public class NoteSecuriteElement:ComponentBase, IKpiAchatEvaluationElement<NoteSecuriteData>, IDisposable
     {
         /// <summary>
         /// Each instance has its own options, because ShowDetails, Update and OnParametersSet
@@ -146,7 +146,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
             // loaded once, here.
             if (Filter is com.evrivo.lib.proxy.IOnChangeProxy onChangeProxy)
             {
-                onChangeProxy.AddOnchangeEvent(() =>
+                onChangeProxy.AddOnchangeEvent(_onchange = () =>
                 {
                     Update();
                 });
@@ -157,6 +157,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as com.evrivo.lib.proxy.IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {

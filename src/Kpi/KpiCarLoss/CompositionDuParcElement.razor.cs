@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss;
 
-public partial class CompositionDuParcElement : ComponentBase, IKpiCarLossElement<CompositionDuParcData>
+public partial class CompositionDuParcElement : ComponentBase, IKpiCarLossElement<CompositionDuParcData>, IDisposable
 {
     [Parameter]
     public bool ShowLegend { get; set; }
@@ -51,7 +51,7 @@ public partial class CompositionDuParcElement : ComponentBase, IKpiCarLossElemen
         await base.OnInitializedAsync();
         IOnChangeProxy? filterOnchange = this.Filter as IOnChangeProxy;
         // Update is not awaited here, so a reload can overlap one still running.
-        filterOnchange?.AddOnchangeEvent(() =>
+        filterOnchange?.AddOnchangeEvent(_onchange = () =>
         {
             this.Update();
         });
@@ -60,6 +60,10 @@ public partial class CompositionDuParcElement : ComponentBase, IKpiCarLossElemen
         options.ShowDetails(ShowLegend);
         await this.Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
     
     public virtual async Task Update()
     {

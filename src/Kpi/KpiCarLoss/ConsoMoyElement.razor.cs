@@ -15,7 +15,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
     /// once data arrives. The detail panel is always rendered, so its reference exists before any
     /// chart is built.
     /// </summary>
-    public class ConsoMoyElement : ComponentBase
+    public class ConsoMoyElement : ComponentBase, IDisposable
     {
         [Parameter]
         public bool ShowLegend { get; set; }
@@ -182,7 +182,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             // loaded once, at init.
             if (Filter is IOnChangeProxy proxy)
             {
-                proxy.AddOnchangeEvent(() => Update());
+                proxy.AddOnchangeEvent(_onchange = () => Update());
             }
 
             // Applied before the first Update, so the first chart is drawn with these options.
@@ -196,6 +196,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {

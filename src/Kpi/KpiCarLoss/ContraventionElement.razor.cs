@@ -14,7 +14,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
     /// Bar-chart tile with one bar per offence category and two series. It shows a spinner while
     /// KpiData is null.
     /// </summary>
-    public class ContraventionElement : ComponentBase, IKpiCarLossElement<ContraventionData>
+    public class ContraventionElement : ComponentBase, IKpiCarLossElement<ContraventionData>, IDisposable
     {
         [Parameter]
         public bool ShowLegend { get; set; }
@@ -129,7 +129,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             // A reload on filter change happens only when the filter implements IOnChangeProxy.
             if (Filter is IOnChangeProxy proxy)
             {
-                proxy.AddOnchangeEvent(() => Update());
+                proxy.AddOnchangeEvent(_onchange = () => Update());
             }
 
             // Applied before the first Update, so the initial chart uses it.
@@ -137,6 +137,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {

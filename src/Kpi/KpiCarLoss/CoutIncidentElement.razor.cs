@@ -12,7 +12,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss;
 
-public partial class CoutIncidentElement : ComponentBase, IKpiCarLossElement<CoutIncidentData>
+public partial class CoutIncidentElement : ComponentBase, IKpiCarLossElement<CoutIncidentData>, IDisposable
 {
     [Inject] KpiDataWebService<CoutIncidentData,IKpiCarLossFilter> kpiDataWebService { get; set; } = null!;
     
@@ -53,13 +53,17 @@ public partial class CoutIncidentElement : ComponentBase, IKpiCarLossElement<Cou
         // Filter changes trigger a reload only when the filter implements IOnChangeProxy;
         // otherwise data loads once at initialisation.
         if (Filter is IOnChangeProxy onChangeFilter)
-            onChangeFilter.AddOnchangeEvent(() => Update());
+            onChangeFilter.AddOnchangeEvent(_onchange = () => Update());
 
         // The options must be set before the first Update renders the chart.
         options.ShowDetails(ShowLegend);
 
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     public virtual async Task Update()
     {

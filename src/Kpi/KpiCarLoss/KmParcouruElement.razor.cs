@@ -10,7 +10,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss;
 
-public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruData>
+public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruData>, IDisposable
 {
     private KmParcouruElementDetail _details;
 
@@ -233,7 +233,7 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
 
         if (Filter is IOnChangeProxy p)
         {
-            p.AddOnchangeEvent(() =>
+            p.AddOnchangeEvent(_onchange = () =>
             {
                 // Discarded so the filter's change handler doesn't wait for the reload.
                 _ = Update();
@@ -246,6 +246,10 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
 
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     /// <inheritdoc/>
     public virtual async Task Update()

@@ -12,7 +12,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss;
 
-public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>
+public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>, IDisposable
 {
     [Parameter]
     public bool ShowLegend { get; set; }
@@ -136,7 +136,7 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>
         // changes; others load once.
         if (Filter is IOnChangeProxy p)
         {
-            p.AddOnchangeEvent(() =>
+            p.AddOnchangeEvent(_onchange = () =>
             {
                 Update();
             });
@@ -144,6 +144,10 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>
         options.ShowDetails(ShowLegend);
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
     public virtual async Task Update()
     {
         // Clearing the data and yielding for a millisecond lets the spinner render before the

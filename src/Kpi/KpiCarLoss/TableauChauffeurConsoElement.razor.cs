@@ -17,7 +17,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
     /// Monthly consumption table per driver and vehicle, reloaded whenever the shared filter
     /// signals a change.
     /// </summary>
-    public class TableauChauffeurConsoElement : ComponentBase, IKpiCarLossElement<TableauChauffeurConsoData>
+    public class TableauChauffeurConsoElement : ComponentBase, IKpiCarLossElement<TableauChauffeurConsoData>, IDisposable
     {
         /// <summary>
         /// Each Property name must match a TableauChauffeurConsoDataItem property, because the grid
@@ -141,6 +141,8 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             _loading = false;
             await Update();
         }
+
+        public void Dispose() => onchangeFilter?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {

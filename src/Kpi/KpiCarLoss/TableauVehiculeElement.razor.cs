@@ -19,7 +19,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
     /// Sortable, paged vehicle table. The rows the user selects are written to the shared filter as
     /// VehiculeIds, which narrows the other indicators that use the same filter.
     /// </summary>
-    public class TableauVehiculeElement : ComponentBase, IKpiCarLossElement<TableauVehiculeData>
+    public class TableauVehiculeElement : ComponentBase, IKpiCarLossElement<TableauVehiculeData>, IDisposable
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -161,6 +161,8 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             _loading = false;
             await Update();
         }
+
+        public void Dispose() => onchangeFilter?.RemoveOnchangeEvent(_onchange);
 
         [Inject]
         KpiDataWebService<TableauVehiculeData, IKpiCarLossFilter> kpiDataWebService { get; set; }

@@ -19,7 +19,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss;
 /// Polar-area chart of the fleet counted by engine type, with an optional detail list shown
 /// according to ShowLegend.
 /// </summary>
-public class TypologieDuParcElement : ComponentBase, IKpiCarLossElement<TypologieDuParcData>
+public class TypologieDuParcElement : ComponentBase, IKpiCarLossElement<TypologieDuParcData>, IDisposable
 {
     /// <summary>
     /// The legend is hidden and sparkline mode is on, so the chart fills its container without a
@@ -116,13 +116,17 @@ public class TypologieDuParcElement : ComponentBase, IKpiCarLossElement<Typologi
         var onchangeFilter = Filter as IOnChangeProxy;
         if (onchangeFilter != null)
         {
-            // The lambda is not stored, so this subscription cannot be removed later. Update is
-            // not awaited.
-            onchangeFilter.AddOnchangeEvent(() => { Update(); });
+            // The lambda is stored, so Dispose can remove this subscription. Update is not
+            // awaited.
+            onchangeFilter.AddOnchangeEvent(_onchange = () => { Update(); });
         };
         options.ShowDetails(ShowLegend);
         await Update();
     }
+
+    private Action _onchange;
+
+    public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
     [Inject]
     KpiDataWebService<TypologieDuParcData, IKpiCarLossFilter> kpiDataWebService { get; set; }

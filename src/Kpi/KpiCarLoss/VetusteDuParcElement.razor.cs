@@ -9,7 +9,7 @@ using Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details;
 
 namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 {
-    public partial class VetusteDuParcElement : ComponentBase, IKpiCarLossElement<VetusteDuParcData>
+    public partial class VetusteDuParcElement : ComponentBase, IKpiCarLossElement<VetusteDuParcData>, IDisposable
     {
         [Inject]
         private KpiDataWebService<VetusteDuParcData, IKpiCarLossFilter> kpiDataWebService { get; set; }
@@ -50,7 +50,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             // Only filters implementing IOnChangeProxy refresh on change; others load once.
             if (Filter is IOnChangeProxy proxy)
             {
-                proxy.AddOnchangeEvent(() =>
+                proxy.AddOnchangeEvent(_onchange = () =>
                 {
                     // Not awaited: a filter change starts a refresh without waiting, and
                     // overlapping refreshes keep the last result to arrive.
@@ -61,6 +61,10 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
             await Update();
         }
+
+        private Action _onchange;
+
+        public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
         public virtual async Task Update()
         {
