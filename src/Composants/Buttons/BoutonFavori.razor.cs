@@ -25,7 +25,7 @@ public class BoutonFavori : ComponentBase
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "favoriContainer");
         builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, _onclick));
-        builder.AddAttribute(3, "style", "opacity: " + (IsEnabled ? "1 !important" : "O"));
+        builder.AddAttribute(3, "style", "opacity: " + (IsEnabled ? "1 !important" : "0"));
         builder.AddAttribute(4, "title", "Mettre en favori");
         if (IsEnabled)
         {
