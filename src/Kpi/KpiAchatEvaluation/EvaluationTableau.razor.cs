@@ -69,17 +69,23 @@ public class EvaluationTableau : ComponentBase, IKpiAchatEvaluationElement<Table
 
     public void Dispose() => onchangeFilter?.RemoveOnchangeEvent(_onchange);
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     /// <summary>
     /// If GetKpiData throws, _loading stays true and KpiData keeps its previous value.
     /// </summary>
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         _loading = true;
         // Renders the loading state before the await, so the spinner appears while the request is
         // pending.
         StateHasChanged();
         
-        KpiData = await kpiDataWebService.GetKpiData(Filter, false);
+        var kpiData = await kpiDataWebService.GetKpiData(Filter, false);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
 
         _loading = false;
         StateHasChanged();

@@ -74,15 +74,21 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 
         public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         /// <inheritdoc />
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             // Clearing the data first makes the markup show the spinner and the grid's loading
             // state; the one-millisecond delay yields so that render happens before the fetch.
             KpiData = null;
             StateHasChanged();
             await Task.Delay(1);
-            KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             // Colors follow the same order as the pie items, so each slice takes its own item's
             // color.
             options.Colors = KpiData.GetPieDataItems().Select(d => d.Color).ToList();

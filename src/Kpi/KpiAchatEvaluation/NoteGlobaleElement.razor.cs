@@ -76,15 +76,21 @@ public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<Note
         }
     };
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         // Clearing the data makes the next render show the spinner and the grid's loading state.
         // The one-millisecond delay yields so that render happens before the fetch starts.
         KpiData = null;
         StateHasChanged();
         await Task.Delay(1);
 
-        KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         // Colors are taken in the same order as the items passed to the series, so each bar keeps
         // its item's color.
         options.Colors = KpiData.GetPieDataItems().Select(d => d.Color).ToList(); 

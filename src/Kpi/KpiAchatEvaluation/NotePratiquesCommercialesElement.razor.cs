@@ -77,15 +77,21 @@ public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluati
         }
     };
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         // Setting the data to null shows the spinner. The short delay yields so that render
         // happens before the request is sent.
         KpiData = null;
         StateHasChanged();
         await Task.Delay(1);
 
-        KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         // Colors follow the item order used by the series, so each bar keeps its item's color.
         options.Colors = KpiData.GetPieDataItems().Select(d => d.Color).ToList(); 
         StateHasChanged();

@@ -162,15 +162,21 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 
         public void Dispose() => (Filter as com.evrivo.lib.proxy.IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             // Clearing the data, rendering and then yielding for a millisecond lets the spinner
             // appear before the request starts.
             this.KpiData = null;
             StateHasChanged();
             await Task.Delay(1);
 
-            this.KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            if (reload != _reloads) return;
+            this.KpiData = kpiData;
             // Colours follow item order, so colour i paints item i. They are set before the next
             // render so the chart picks them up.
             options.Colors = KpiData.GetPieDataItems().Select(d=>d.Color).ToList();

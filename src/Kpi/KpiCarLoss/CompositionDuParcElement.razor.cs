@@ -65,14 +65,20 @@ public partial class CompositionDuParcElement : ComponentBase, IKpiCarLossElemen
 
     public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
     
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         // Clearing the data shows the spinner; the delay yields so that frame renders before the
         // request.
         this.KpiData = null;
         StateHasChanged();
         await Task.Delay(1);
-        this.KpiData = await this.KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await this.KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        this.KpiData = kpiData;
         StateHasChanged();
         // This yields again so the chart renders before the caller continues.
         await Task.Delay(1);

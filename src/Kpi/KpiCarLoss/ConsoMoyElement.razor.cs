@@ -201,15 +201,21 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
         public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             // Clearing the data first swaps the chart for the spinner. The short delay yields so
             // that render happens before the fetch is awaited.
             KpiData = null;
             StateHasChanged();
             await Task.Delay(1);
             // ShowLegend is passed to the service as well as used for panel visibility.
-            KpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+            var kpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             StateHasChanged();
             await Task.Delay(1);
         }

@@ -142,14 +142,20 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
         public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             // Resetting to null shows the spinner. Task.Delay(1) yields so that render happens
             // before the fetch.
             KpiData = null;
             StateHasChanged();
             await Task.Delay(1);
-            KpiData = await _kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            var kpiData = await _kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             StateHasChanged();
             await Task.Delay(1);
         }

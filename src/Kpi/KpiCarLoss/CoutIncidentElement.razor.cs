@@ -65,8 +65,12 @@ public partial class CoutIncidentElement : ComponentBase, IKpiCarLossElement<Cou
 
     public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         //On supprime les informations affichées avant de charger la nouvelle requête
         KpiData = null;
         // A null KpiData makes the markup show the spinner instead of the chart.
@@ -76,7 +80,9 @@ public partial class CoutIncidentElement : ComponentBase, IKpiCarLossElement<Cou
         await Task.Delay(1);
         
         //On charge la nouvelle requête
-        KpiData = await KpiDataWebService.GetKpiData(Filter,ShowLegend);
+        var kpiData = await KpiDataWebService.GetKpiData(Filter,ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         
         //On met à jour l'affichage pour afficher les nouvelles données
         StateHasChanged();

@@ -251,9 +251,13 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
 
     public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     /// <inheritdoc/>
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         // Clearing the data first swaps the chart for the spinner on every reload, including
         // filter changes.
         KpiData = null;
@@ -262,7 +266,9 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
         // through here also renders the detail panel, and that render captures _details, which the
         // chart needs.
         await Task.Delay(1);
-        KpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         StateHasChanged();
         // Yields again so the chart render happens before the caller's await resumes.
         await Task.Delay(1);

@@ -148,15 +148,21 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>, 
     private Action _onchange;
 
     public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public virtual async Task Update()
     {
+        int reload = ++_reloads;
         // Clearing the data and yielding for a millisecond lets the spinner render before the
         // fetch starts; without the delay the reset would not be drawn before awaiting the web
         // service.
         KpiData = null;
         StateHasChanged();
         await Task.Delay(1);
-        KpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await KpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         StateHasChanged();
         // Yields once more so the chart renders with the new data before the caller continues.
         await Task.Delay(1);

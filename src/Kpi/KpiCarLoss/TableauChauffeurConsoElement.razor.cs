@@ -144,12 +144,18 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
         public void Dispose() => onchangeFilter?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             _loading = true;
             // Filter must be set before the first Update, because it is passed on without a null
             // check.
-            KpiData = await kpiDataWebService.GetKpiData(Filter!, false);
+            var kpiData = await kpiDataWebService.GetKpiData(Filter!, false);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             // Reapplies the current percentage, so the threshold still holds after every reload.
             FilterConso();
             _loading = false;

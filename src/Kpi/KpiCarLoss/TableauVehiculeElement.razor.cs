@@ -170,16 +170,22 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
         public TableauVehiculeData KpiData { get; internal set; } = new TableauVehiculeData();
 
         private bool _loading = true;
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         /// <summary>
         /// The first delay yields so the loading render reaches the screen before the request. The
         /// second lets the render of the loaded data run before the caller continues.
         /// </summary>
         public async virtual Task Update() 
         {
+            int reload = ++_reloads;
             _loading = true;
             StateHasChanged();
             await Task.Delay(1);
-            KpiData = await kpiDataWebService.GetKpiData(Filter, false);
+            var kpiData = await kpiDataWebService.GetKpiData(Filter, false);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             _loading = false;
             StateHasChanged();
             await Task.Delay(1);

@@ -131,12 +131,18 @@ public class TypologieDuParcElement : ComponentBase, IKpiCarLossElement<Typologi
     [Inject]
     KpiDataWebService<TypologieDuParcData, IKpiCarLossFilter> kpiDataWebService { get; set; }
 
+    // Counts the reloads started, so that only the latest one shows its answer.
+    private int _reloads;
+
     public async virtual Task Update()
     {
+        int reload = ++_reloads;
         KpiData = null;
         StateHasChanged();
         await Task.Delay(1);
-        KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+        if (reload != _reloads) return;
+        KpiData = kpiData;
         StateHasChanged();
         await Task.Delay(1);
     }

@@ -53,7 +53,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
                 proxy.AddOnchangeEvent(_onchange = () =>
                 {
                     // Not awaited: a filter change starts a refresh without waiting, and
-                    // overlapping refreshes keep the last result to arrive.
+                    // overlapping refreshes keep the result of the latest one.
                     Update();
                 });
             }
@@ -66,14 +66,20 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
 
         public void Dispose() => (Filter as IOnChangeProxy)?.RemoveOnchangeEvent(_onchange);
 
+        // Counts the reloads started, so that only the latest one shows its answer.
+        private int _reloads;
+
         public virtual async Task Update()
         {
+            int reload = ++_reloads;
             // Null makes the markup show the spinner during the request.
             KpiData = null;
             StateHasChanged();
             // Yielding lets the spinner render before the web service call starts.
             await Task.Delay(1);
-            KpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            var kpiData = await kpiDataWebService.GetKpiData(Filter, ShowLegend);
+            if (reload != _reloads) return;
+            KpiData = kpiData;
             StateHasChanged();
             await Task.Delay(1);
         }
