@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using System;
 using System.Threading.Tasks;
 using Com.Evrivo.Lib.WebUtils;
@@ -15,113 +16,112 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
         /// unique within this method. Reusing or shifting them makes Blazor match frames wrongly
         /// when it compares renders.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2 = __builder;
-            __builder2.OpenElement(0, "div");
-            __builder2.AddAttribute(1, "class", "kpiCarlossBuilderItem");
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "kpiCarlossBuilderItem");
             // The chart is chosen by comparing the full type name, namespace included, so a short
             // class name or a renamed or moved chart class no longer matches any branch and
             // rendering ends in the exception below.
             if (typeof(RejetCo2Element).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.RejetCo2Element>(3);
-                __builder2.AddComponentParameter(4, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(5, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
+                builder.OpenComponent<RejetCo2Element>(3);
+                builder.AddComponentParameter(4, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(5, "Filter", Filter);
                 // The chart receives Name as its Title parameter, so the names of the two
                 // parameters differ.
-                __builder2.AddComponentParameter(6, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
+                builder.AddComponentParameter(6, "Title", Name);
                 // The reference is captured only after the child has rendered, so until then this
                 // property stays null and Update has nothing to call for this chart.
-                __builder2.AddComponentReferenceCapture(7, delegate (object __value)
+                builder.AddComponentReferenceCapture(7, delegate (object value)
                 {
-                    RejetCo2Element = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.RejetCo2Element)__value;
+                    RejetCo2Element = (RejetCo2Element)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(ConsoMoyElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.ConsoMoyElement>(8);
-                __builder2.AddComponentParameter(9, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(10, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(11, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(12, delegate (object __value)
+                builder.OpenComponent<ConsoMoyElement>(8);
+                builder.AddComponentParameter(9, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(10, "Filter", Filter);
+                builder.AddComponentParameter(11, "Title", Name);
+                builder.AddComponentReferenceCapture(12, delegate (object value)
                 {
-                    ConsoMoyElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.ConsoMoyElement)__value;
+                    ConsoMoyElement = (ConsoMoyElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(KmParcouruElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.KmParcouruElement>(13);
-                __builder2.AddComponentParameter(14, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(15, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(16, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(17, delegate (object __value)
+                builder.OpenComponent<KmParcouruElement>(13);
+                builder.AddComponentParameter(14, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(15, "Filter", Filter);
+                builder.AddComponentParameter(16, "Title", Name);
+                builder.AddComponentReferenceCapture(17, delegate (object value)
                 {
-                    KmParcouruElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.KmParcouruElement)__value;
+                    KmParcouruElement = (KmParcouruElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(CoutIncidentElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.CoutIncidentElement>(18);
-                __builder2.AddComponentParameter(19, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(20, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(21, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(22, delegate (object __value)
+                builder.OpenComponent<CoutIncidentElement>(18);
+                builder.AddComponentParameter(19, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(20, "Filter", Filter);
+                builder.AddComponentParameter(21, "Title", Name);
+                builder.AddComponentReferenceCapture(22, delegate (object value)
                 {
-                    CoutIncidentElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.CoutIncidentElement)__value;
+                    CoutIncidentElement = (CoutIncidentElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(ContraventionElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.ContraventionElement>(23);
-                __builder2.AddComponentParameter(24, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(25, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(26, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(27, delegate (object __value)
+                builder.OpenComponent<ContraventionElement>(23);
+                builder.AddComponentParameter(24, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(25, "Filter", Filter);
+                builder.AddComponentParameter(26, "Title", Name);
+                builder.AddComponentReferenceCapture(27, delegate (object value)
                 {
-                    ContraventionElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.ContraventionElement)__value;
+                    ContraventionElement = (ContraventionElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(TypologieDuParcElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.TypologieDuParcElement>(28);
-                __builder2.AddComponentParameter(29, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(30, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(31, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(32, delegate (object __value)
+                builder.OpenComponent<TypologieDuParcElement>(28);
+                builder.AddComponentParameter(29, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(30, "Filter", Filter);
+                builder.AddComponentParameter(31, "Title", Name);
+                builder.AddComponentReferenceCapture(32, delegate (object value)
                 {
-                    TypologieDuParcElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.TypologieDuParcElement)__value;
+                    TypologieDuParcElement = (TypologieDuParcElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(CompositionDuParcElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.CompositionDuParcElement>(33);
-                __builder2.AddComponentParameter(34, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(35, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(36, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(37, delegate (object __value)
+                builder.OpenComponent<CompositionDuParcElement>(33);
+                builder.AddComponentParameter(34, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(35, "Filter", Filter);
+                builder.AddComponentParameter(36, "Title", Name);
+                builder.AddComponentReferenceCapture(37, delegate (object value)
                 {
-                    CompositionDuParcElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.CompositionDuParcElement)__value;
+                    CompositionDuParcElement = (CompositionDuParcElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else if (typeof(VetusteDuParcElement).FullName == TypeFullName)
             {
-                __builder2.OpenComponent<global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.VetusteDuParcElement>(38);
-                __builder2.AddComponentParameter(39, "ShowLegend", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ShowLegend));
-                __builder2.AddComponentParameter(40, "Filter", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Filter));
-                __builder2.AddComponentParameter(41, "Title", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Name));
-                __builder2.AddComponentReferenceCapture(42, delegate (object __value)
+                builder.OpenComponent<VetusteDuParcElement>(38);
+                builder.AddComponentParameter(39, "ShowLegend", ShowLegend);
+                builder.AddComponentParameter(40, "Filter", Filter);
+                builder.AddComponentParameter(41, "Title", Name);
+                builder.AddComponentReferenceCapture(42, delegate (object value)
                 {
-                    VetusteDuParcElement = (global::Dravotra.Reports.Lib.Kpi.KpiCarLoss.VetusteDuParcElement)__value;
+                    VetusteDuParcElement = (VetusteDuParcElement)value;
                 });
-                __builder2.CloseComponent();
+                builder.CloseComponent();
             }
             else
             {
@@ -129,7 +129,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
                 // so callers must pass one of the eight chart types above.
                 throw new NotImplementedException("Type non implémenté");
             }
-            __builder2.CloseElement();
+            builder.CloseElement();
         }
         #region User
         /// <summary>
