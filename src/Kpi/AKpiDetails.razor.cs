@@ -41,7 +41,7 @@ public abstract class AKpiDetails<T, TDetails> : ComponentBase
         }
 
         // Only the point's X value is kept as the filter.
-        _selectedData = (object?)selectedData.DataPoint.X;
+        _selectedData = selectedData.DataPoint.X;
     }
 
     public abstract IEnumerable<TDetails> Filter(IEnumerable<TDetails> data, object? filter);

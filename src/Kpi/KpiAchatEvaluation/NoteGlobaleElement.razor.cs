@@ -146,7 +146,7 @@ public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<Note
 
         builder.OpenComponent<NoteMoyenne>(19);
         // Also passed while loading, so NoteMoyenne receives null until the fetch completes.
-        builder.AddComponentParameter(20, "KpiData", (NoteData)KpiData);
+        builder.AddComponentParameter(20, "KpiData", KpiData);
         builder.CloseComponent();
 
         if (ShowLegend)
@@ -163,7 +163,7 @@ public class NoteGlobaleElement : ComponentBase, IKpiAchatEvaluationElement<Note
             builder.AddComponentParameter(28, "AllowPaging", true);
             builder.AddComponentParameter(29, "IsLoading", KpiData == null);
             builder.AddComponentParameter(30, "Count", KpiData?.GetPieDataItems().Count() ?? 0);
-            builder.AddComponentParameter(31, "PageSizeOptions", (IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+            builder.AddComponentParameter(31, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
             builder.AddComponentParameter(32, "PagerHorizontalAlign", Radzen.HorizontalAlign.Left);
             builder.AddComponentParameter(33, "ShowPagingSummary", true);
             builder.AddComponentParameter(34, "PageSizeText", "Données par page");

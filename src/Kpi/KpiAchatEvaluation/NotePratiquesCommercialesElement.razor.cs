@@ -158,7 +158,7 @@ public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluati
 
         builder.OpenComponent<NoteMoyenne>(19);
         // Passed while loading too, so NoteMoyenne sees null until data arrives.
-        builder.AddComponentParameter(20, "KpiData", (NoteData)KpiData);
+        builder.AddComponentParameter(20, "KpiData", KpiData);
         builder.CloseComponent();
 
         if (ShowLegend)
@@ -174,7 +174,7 @@ public class NotePratiquesCommercialesElement : ComponentBase, IKpiAchatEvaluati
             builder.AddComponentParameter(28, "AllowPaging", true);
             builder.AddComponentParameter(29, "IsLoading", KpiData == null);
             builder.AddComponentParameter(30, "Count", KpiData?.GetPieDataItems().Count() ?? 0);
-            builder.AddComponentParameter(31, "PageSizeOptions", (IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+            builder.AddComponentParameter(31, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
             builder.AddComponentParameter(32, "PagerHorizontalAlign", Radzen.HorizontalAlign.Left);
             builder.AddComponentParameter(33, "ShowPagingSummary", true);
             builder.AddComponentParameter(34, "PageSizeText", "Données par page");

@@ -98,8 +98,8 @@ namespace Dravotra.Reports.Lib.Kpi.KpiAchatEvaluation
 
             builder.AddMarkupContent(18, "\n    ");
             builder.OpenComponent<NoteMoyenne>(19);
-            // The cast keeps null while loading, so NoteMoyenne receives no data then.
-            builder.AddComponentParameter(20, "KpiData", (NoteData)KpiData);
+            // KpiData is null while loading, so NoteMoyenne receives no data then.
+            builder.AddComponentParameter(20, "KpiData", KpiData);
             builder.CloseComponent();
 
             if (ShowLegend)

@@ -173,7 +173,7 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
             builder.AddAttribute(12, "ChildContent", (RenderFragment)(chart =>
             {
                 chart.OpenComponent<ApexPointSeries<KmParcouruDataItem>>(13);
-                chart.AddComponentParameter(14, "Items", (IEnumerable<KmParcouruDataItem>)KpiData.Items);
+                chart.AddComponentParameter(14, "Items", KpiData.Items);
                 chart.AddComponentParameter(15, "Name", "Moyenne kilométrage par véhicule");
                 chart.AddComponentParameter(16, "SeriesType", SeriesType.Line);
                 // Date is read as ticks. All three series use the same conversion so their points
@@ -188,7 +188,7 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
                 chart.AddMarkupContent(20, "\n                ");
 
                 chart.OpenComponent<ApexPointSeries<KmParcouruDataItem>>(21);
-                chart.AddComponentParameter(22, "Items", (IEnumerable<KmParcouruDataItem>)KpiData.Items);
+                chart.AddComponentParameter(22, "Items", KpiData.Items);
                 chart.AddComponentParameter(23, "Name", "Kilomètres");
                 chart.AddComponentParameter(24, "SeriesType", SeriesType.Bar);
                 chart.AddComponentParameter(25, "XValue", new Func<KmParcouruDataItem, object>(e => new DateTime(e.Date)));
@@ -201,7 +201,7 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
                 chart.AddMarkupContent(28, "\n                ");
 
                 chart.OpenComponent<ApexPointSeries<KmParcouruDataItem>>(29);
-                chart.AddComponentParameter(30, "Items", (IEnumerable<KmParcouruDataItem>)KpiData.Items);
+                chart.AddComponentParameter(30, "Items", KpiData.Items);
                 chart.AddComponentParameter(31, "Name", "Kilomètres année précédente");
                 chart.AddComponentParameter(32, "SeriesType", SeriesType.Bar);
                 chart.AddComponentParameter(33, "XValue", new Func<KmParcouruDataItem, object>(e => new DateTime(e.Date)));
@@ -217,7 +217,7 @@ public class KmParcouruElement : ComponentBase, IKpiCarLossElement<KmParcouruDat
 
         builder.OpenComponent<KmParcouruElementDetail>(37);
         // This is null while loading, so the panel gets no data until KpiData is set.
-        builder.AddComponentParameter(38, "Data", (IEnumerable<KmParcouruDetailDataItem>)KpiData?.DetailsItems);
+        builder.AddComponentParameter(38, "Data", KpiData?.DetailsItems);
         builder.AddComponentParameter(39, "Visible", ShowLegend);
         // Rebinds on every render, so _details always points at the current panel instance.
         builder.AddComponentReferenceCapture(40, value => _details = (KmParcouruElementDetail)value);

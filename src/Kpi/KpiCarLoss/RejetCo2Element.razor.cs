@@ -94,7 +94,7 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>, 
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(series =>
             {
                 series.OpenComponent<ApexPointSeries<RejetCO2DataItem>>(12);
-                series.AddComponentParameter(13, "Items", (IEnumerable<RejetCO2DataItem>)KpiData.Items);
+                series.AddComponentParameter(13, "Items", KpiData.Items);
                 series.AddComponentParameter(14, "Name", "Rejet CO2 total");
                 series.AddComponentParameter(15, "SeriesType", SeriesType.Line);
                 // Date holds ticks, so it is turned into a DateTime for the datetime x-axis.
@@ -104,7 +104,7 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>, 
                 series.CloseComponent();
 
                 series.OpenComponent<ApexPointSeries<RejetCO2DataItem>>(18);
-                series.AddComponentParameter(19, "Items", (IEnumerable<RejetCO2DataItem>)KpiData.Items);
+                series.AddComponentParameter(19, "Items", KpiData.Items);
                 series.AddComponentParameter(20, "Name", "Rejet CO2 année précédente");
                 series.AddComponentParameter(21, "SeriesType", SeriesType.Line);
                 series.AddComponentParameter(22, "XValue", (Func<RejetCO2DataItem, object>)(e => new DateTime(e.Date)));
@@ -118,7 +118,7 @@ public class RejetCo2Element : ComponentBase, IKpiCarLossElement<RejetCO2Data>, 
 
         builder.OpenComponent<RejetCo2ElementDetail>(24);
         // Null while loading, since the panel is built before any data arrives.
-        builder.AddComponentParameter(25, "Data", (IEnumerable<RejetCO2DetailDataItem>)KpiData?.DetailsItems);
+        builder.AddComponentParameter(25, "Data", KpiData?.DetailsItems);
         builder.AddComponentParameter(26, "Visible", ShowLegend);
         // The detail panel renders even while loading, so its reference is captured before the
         // chart, which binds to _details, first appears.

@@ -42,7 +42,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details
             // Count enumerates FilteredData once more on each render, so a deferred Where from
             // Filter runs again here and again in the grid.
             builder.AddComponentParameter(9, "Count", FilteredData?.Count() ?? 0);
-            builder.AddComponentParameter(10, "PageSizeOptions", (System.Collections.Generic.IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+            builder.AddComponentParameter(10, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
             builder.AddComponentParameter(11, "PagerHorizontalAlign", HorizontalAlign.Left);
             builder.AddComponentParameter(12, "ShowPagingSummary", true);
             builder.AddComponentParameter(13, "PageSizeText", "Données par page");
@@ -57,7 +57,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details
                 columns.AddComponentParameter(19, "Title", "Catégorie de contravention");
                 // Initial sort is on the contravention category; the user can still resort any
                 // column because AllowSorting is on.
-                columns.AddComponentParameter(20, "SortOrder", (SortOrder?)SortOrder.Ascending);
+                columns.AddComponentParameter(20, "SortOrder", SortOrder.Ascending);
                 columns.CloseComponent();
 
                 columns.OpenComponent<RadzenDataGridColumn<ContraventionDetailDataItem>>(22);

@@ -41,7 +41,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details
             // Count enumerates the filtered sequence again on every render; the Where from Filter
             // is re-evaluated each time.
             builder.AddComponentParameter(9, "Count", FilteredData?.Count() ?? 0);
-            builder.AddComponentParameter(10, "PageSizeOptions", (System.Collections.Generic.IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+            builder.AddComponentParameter(10, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
             builder.AddComponentParameter(11, "PagerHorizontalAlign", HorizontalAlign.Left);
             builder.AddComponentParameter(12, "ShowPagingSummary", true);
             builder.AddComponentParameter(13, "PageSizeText", "Données par page");
@@ -54,7 +54,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss.Details
                 columns.AddComponentParameter(19, "Title", "Description");
                 // Rows start sorted by Description, grouping at-fault and not-at-fault incidents
                 // together.
-                columns.AddComponentParameter(20, "SortOrder", (SortOrder?)SortOrder.Ascending);
+                columns.AddComponentParameter(20, "SortOrder", SortOrder.Ascending);
                 columns.CloseComponent();
 
                 columns.OpenComponent<RadzenDataGridColumn<CoutIncidentDetailDataItem>>(22);

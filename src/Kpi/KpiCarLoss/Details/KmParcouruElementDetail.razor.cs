@@ -44,7 +44,7 @@ public class KmParcouruElementDetail : AKpiDetails<KmParcouruDataItem, KmParcour
         builder.AddComponentParameter(8, "IsLoading", FilteredData == null);
         // Count() enumerates the filtered sequence, which is lazy, so the filter runs again here.
         builder.AddComponentParameter(9, "Count", FilteredData?.Count() ?? 0);
-        builder.AddComponentParameter(10, "PageSizeOptions", (IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+        builder.AddComponentParameter(10, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
         builder.AddComponentParameter(11, "PagerHorizontalAlign", HorizontalAlign.Left);
         builder.AddComponentParameter(12, "ShowPagingSummary", true);
         builder.AddComponentParameter(13, "PageSizeText", "Données par page");
@@ -55,7 +55,7 @@ public class KmParcouruElementDetail : AKpiDetails<KmParcouruDataItem, KmParcour
             columns.OpenComponent<RadzenDataGridColumn<KmParcouruDetailDataItem>>(17);
             columns.AddComponentParameter(18, "Property", "Date");
             columns.AddComponentParameter(19, "Title", "Date");
-            columns.AddComponentParameter(20, "SortOrder", (SortOrder?)SortOrder.Ascending);
+            columns.AddComponentParameter(20, "SortOrder", SortOrder.Ascending);
             // Date holds DateTime ticks, so it is turned back into a DateTime for display; the
             // month name follows the current culture.
             columns.AddAttribute(21, "Template", (RenderFragment<KmParcouruDetailDataItem>)(item => cell =>

@@ -42,7 +42,7 @@ public class RejetCo2ElementDetail : AKpiDetails<RejetCO2DataItem, RejetCO2Detai
         builder.AddComponentParameter(8, "IsLoading", FilteredData == null);
         // Enumerating the lazy filtered sequence here re-runs the filter.
         builder.AddComponentParameter(9, "Count", FilteredData?.Count() ?? 0);
-        builder.AddComponentParameter(10, "PageSizeOptions", (IEnumerable<int>)new[] { 5, 10, 20, 30, 40, 50 });
+        builder.AddComponentParameter(10, "PageSizeOptions", new[] { 5, 10, 20, 30, 40, 50 });
         builder.AddComponentParameter(11, "PagerHorizontalAlign", HorizontalAlign.Left);
         builder.AddComponentParameter(12, "ShowPagingSummary", true);
         builder.AddComponentParameter(13, "PageSizeText", "Données par page");
@@ -53,7 +53,7 @@ public class RejetCo2ElementDetail : AKpiDetails<RejetCO2DataItem, RejetCO2Detai
             columns.OpenComponent<RadzenDataGridColumn<RejetCO2DetailDataItem>>(17);
             columns.AddComponentParameter(18, "Property", "Date");
             columns.AddComponentParameter(19, "Title", "Date");
-            columns.AddComponentParameter(20, "SortOrder", (SortOrder?)SortOrder.Ascending);
+            columns.AddComponentParameter(20, "SortOrder", SortOrder.Ascending);
             // Date is stored as ticks; shown as culture-dependent month name and year.
             columns.AddAttribute(21, "Template", (RenderFragment<RejetCO2DetailDataItem>)(item => cell =>
                 cell.AddContent(22, new DateTime(item.Date).ToString("MMMM yyyy"))));
