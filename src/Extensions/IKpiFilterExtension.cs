@@ -13,13 +13,13 @@ namespace Dravotra.Reports.Lib.Extensions
         /// </summary>
         public static string GetDescription(this IKpiFilter filter)
         {
-            if(filter is IKpiCarLossFilter ikpiFilter)
+            if(filter is IKpiCarLossFilter carLossFilter)
             {
-                return ikpiFilter.GetDescription();
+                return carLossFilter.GetDescription();
             }
-            if(filter is IKpiAchatEvaluationFilter akpiFilter)
+            if(filter is IKpiAchatEvaluationFilter achatEvaluationFilter)
             {
-                return akpiFilter.GetDescription();
+                return achatEvaluationFilter.GetDescription();
             }
 
             throw new NotImplementedException();
