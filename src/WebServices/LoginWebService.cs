@@ -41,8 +41,7 @@ public class LoginWebService : AbstractWebService
     {
         var sender = new WebServiceRequestSender<FrontClientConfig>(GetUriString("GetClientConfig"), HttpMethod.Get);
         sender.RequestConfigurator += ConfigureRequestMessage;
-        var result = await sender.SendRequest();
-        this.ClientConfig = result;
+        this.ClientConfig = await sender.SendRequest();
     }
 
     /// <summary>

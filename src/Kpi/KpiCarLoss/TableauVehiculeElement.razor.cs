@@ -156,7 +156,7 @@ namespace Dravotra.Reports.Lib.Kpi.KpiCarLoss
             if (onchangeFilter != null)
             {
                 onchangeFilter.AddOnchangeEvent(_onchange);
-            };
+            }
 
             _loading = false;
             await Update();

@@ -119,7 +119,7 @@ public class TypologieDuParcElement : ComponentBase, IKpiCarLossElement<Typologi
             // The lambda is stored, so Dispose can remove this subscription. Update is not
             // awaited.
             onchangeFilter.AddOnchangeEvent(_onchange = () => { Update(); });
-        };
+        }
         options.ShowDetails(ShowLegend);
         await Update();
     }
